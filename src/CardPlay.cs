@@ -254,6 +254,7 @@ public class CardPlay : MonoBehaviour
                 increaseHandTurn(1);
             }
         }
+        cardInteractivity.OnPointerExit(null); //Removes the animation for the card when the user plays this card. This is done to prevent the user from having to move their mouse off this card and then back on it to get the animation to stop.
         // After reparenting, this card is the pile's last child, so checkPossibility treats it as
         // the top card from now on.
         transform.SetParent(pile.transform);
@@ -266,7 +267,6 @@ public class CardPlay : MonoBehaviour
         StartCoroutine(moveCardToPile());
         // Returns the card to resting size in case a hover had enlarged it.
         Card.setWidthHeight(rt, 107.5f, 167.5f);
-        cardInteractivity.OnPointerExit(null); //Removes the animation for the card when the user plays this card. This is done to prevent the user from having to move their mouse off this card and then back on it to get the animation to stop.
     }
 
     private void increaseHandTurn(int amount)
