@@ -89,7 +89,7 @@ public static class Program
                 target.GetComponents<IPointerExitHandler>().ToList().ForEach(handler => handler.OnPointerExit(new PointerEventData()));
                 break;
             case "get":
-                Console.WriteLine(words[2] + " = " + Show(Member(target, words[2], out object component) switch
+                Console.WriteLine(words[2] + " = " + Format(Member(target, words[2], out object component) switch
                 {
                     FieldInfo field => field.GetValue(component),
                     PropertyInfo property => property.GetValue(component),
@@ -137,7 +137,7 @@ public static class Program
     static void Header()
     {
         Console.WriteLine("Scene: " + Engine.sceneName + " | Screen: " + Screen.currentResolution + (Screen.fullScreen ? " fullscreen" : " windowed")
-            + " | Quality: " + QualitySettings.GetQualityLevel() + " | Mixer: " + string.Join(", ", Scenes.mixer.values.Select(pair => pair.Key + " " + Show(pair.Value))));
+            + " | Quality: " + QualitySettings.GetQualityLevel() + " | Mixer: " + string.Join(", ", Scenes.mixer.values.Select(pair => pair.Key + " " + Format(pair.Value))));
     }
 
     static void Show(Transform obj, int depth)
@@ -147,11 +147,11 @@ public static class Program
         {
             line += component switch
             {
-                RectTransform rect => rect.width == 0 ? "" : " size " + Show(rect.width) + " x " + Show(rect.height),
+                RectTransform rect => rect.width == 0 ? "" : " size " + Format(rect.width) + " x " + Format(rect.height),
                 Image image => " Image(" + (image.sprite ? image.sprite.name : "none") + ")",
                 TextMeshProUGUI text => " Text(\"" + text.text + "\" " + text.color + ")",
-                HorizontalOrVerticalLayoutGroup group => " " + group.GetType().Name + "(spacing " + Show(group.spacing) + ")",
-                Slider slider => " Slider(" + Show(slider.value) + ")",
+                HorizontalOrVerticalLayoutGroup group => " " + group.GetType().Name + "(spacing " + Format(group.spacing) + ")",
+                Slider slider => " Slider(" + Format(slider.value) + ")",
                 Toggle toggle => " Toggle(" + toggle.isOn + ")",
                 TMP_Dropdown dropdown => " Dropdown(" + dropdown.value + " of " + string.Join(", ", dropdown.options) + ")",
                 Animator animator => " Animator(trigger " + (animator.lastTrigger ?? "none") + ")",
@@ -167,7 +167,7 @@ public static class Program
         }
     }
 
-    static string Show(object value)
+    static string Format(object value)
     {
         return value is IFormattable formattable ? formattable.ToString(null, CultureInfo.InvariantCulture) : value?.ToString() ?? "null";
     }

@@ -138,10 +138,7 @@ public class GameJobs
     {
         Table.Deal();
         Table.Top("red_3");
-        for (int i = 1; i <= 7; i++)
-        {
-            Table.Card(3, "blue_5", i);
-        }
+        Table.Hold(3, "blue_5");
         GameObject legal = Table.Card(3, "red_9", 4);
         GameManager.instance.handTurn = 3;
         Table.RunUntil(() => legal.transform.parent == Table.Pile, 6);

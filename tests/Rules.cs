@@ -79,10 +79,7 @@ public class Rules
     {
         Table.Deal();
         Table.Top("red_3");
-        for (int i = 1; i <= 7; i++)
-        {
-            Table.Card(3, "blue_5", i);
-        }
+        Table.Hold(3, "blue_5");
         GameManager.instance.handTurn = 3;
         for (int cards = 8; cards <= 9; cards++)
         {

@@ -58,6 +58,17 @@ static class Table
     }
 
     /// <summary>
+    /// Renames every card of the hand to one face.
+    /// </summary>
+    public static void Hold(int hand, string face)
+    {
+        for (int i = 1; i < Hand(hand).childCount; i++)
+        {
+            Card(hand, face, i);
+        }
+    }
+
+    /// <summary>
     /// A click as the host gives it: the pointer event, then a frame.
     /// </summary>
     public static void Click(GameObject card)
