@@ -86,8 +86,8 @@ public static class Scenes
     {
         Make("Main Camera").AddComponent<Camera>();
 
-        // The canvas comes before the GameManager, as the editor's script order has it: Deck.Start
-        // must have run when GameManager.Start deals the first card.
+        GameObject gameManagerObject = Make("GameManager");
+        GameManager gameManager = gameManagerObject.AddComponent<GameManager>();
         Transform canvas = Make("Canvas").transform;
         Transform cards = Make("Cards", canvas).transform;
         Vector3[] seats = { new Vector3(-600, 300), new Vector3(-400, -400), new Vector3(600, 300), new Vector3(-400, 400) };
@@ -160,8 +160,6 @@ public static class Scenes
         Make("Main", pauseMenuPanel.transform);
         Make("Options", pauseMenuPanel.transform);
 
-        GameObject gameManagerObject = Make("GameManager");
-        GameManager gameManager = gameManagerObject.AddComponent<GameManager>();
         gameManager.clockwiseArrows = clockwiseArrows;
         gameManager.counterClockwiseArrows = counterClockwiseArrows;
         gameManager.plus2IndicatorPrefab = MakeIndicatorPrefab("Plus2Indicator", "+2");

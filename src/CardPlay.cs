@@ -249,7 +249,7 @@ public class CardPlay : MonoBehaviour
                     }
                 }
                 increaseHandTurn(2);
-            } else if (name.Split('_')[0] != "wild") //Checks if first half of the card name is "wild"
+            } else if (name.Split('_')[0] == "wild") //Checks if first half of the card name is "wild"
             {
                 increaseHandTurn(1);
             }

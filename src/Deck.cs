@@ -68,7 +68,7 @@ public class Deck : MonoBehaviour
     public void DrawCard(int hand)
     {
         //Destroys the first card only if the hand holds more than the maximum amount of cards.
-        if (cardsParent.GetChild(hand - 1).childCount > gameManager.maxCardsInHand)
+        if (cardsParent.GetChild(hand - 1).childCount > GameManager.instance.maxCardsInHand)
         {
             //Displays the max cards message on screen and starts the duration for it
             maxCardsMessage.SetActive(true);
@@ -81,7 +81,7 @@ public class Deck : MonoBehaviour
         }
 
         GameObject track = cardsParent.GetChild(hand - 1).gameObject; //Gets the track of the specified hand
-        Sprite newSprite = gameManager.GetComponent<GenerateCard>().CreateCard(); //Creates a sprite using the GenerateCard script
+        Sprite newSprite = GameManager.instance.GetComponent<GenerateCard>().CreateCard(); //Creates a sprite using the GenerateCard script
         // The card appears at the deck tilted -137 degrees and is turned toward its hand's angle
         // by moveCardToHand.
         GameObject newCard = Instantiate(cardPrefab, transform.position, Quaternion.Euler(0, 0, -137), cardsParent.GetChild(hand - 1)); //Creates the prefab newly created card, and set's it as a child object of the corresponding track.

@@ -334,12 +334,13 @@ public class MenuManager : MonoBehaviour
     public void setResolution(int resolutionIndex)
     {
         List<Resolution> uniqueResolutions = new List<Resolution>();
+        tempWidthStorage = tempHeightStorage = 0;
 
         for (int i = 0; i < resolutions.Length; i++)
         {
-            // Outside the editor only 59 Hz modes count, in the editor only 60 Hz; a size equal to
-            // the previous kept entry is skipped.
-            if (!Application.isEditor && (resolutions[i].refreshRate != 59 ||
+            // Outside the editor only modes at the display's current rate count, in the editor only
+            // 60 Hz; a size equal to the previous kept entry is skipped.
+            if (!Application.isEditor && (resolutions[i].refreshRate != Screen.currentResolution.refreshRate ||
                 (tempWidthStorage == resolutions[i].width && tempHeightStorage == resolutions[i].height)))
                 continue;
 
@@ -407,7 +408,7 @@ public class MenuManager : MonoBehaviour
 
             // Text duplicates are dropped so each size appears once, with the same refresh filter
             // as setResolution.
-            if (!Application.isEditor && (resolutionOptions.Contains(option) || resolutions[i].refreshRate != 59))
+            if (!Application.isEditor && (resolutionOptions.Contains(option) || resolutions[i].refreshRate != Screen.currentResolution.refreshRate))
                 continue;
 
             if (Application.isEditor && (resolutionOptions.Contains(option) || resolutions[i].refreshRate != 60))
@@ -424,7 +425,7 @@ public class MenuManager : MonoBehaviour
 
         resolutionDropdown.AddOptions(resolutionOptions);
 
-        if (resolutionInt != -1)
+        if (resolutionInt != -1 && resolutionInt < resolutionOptions.Count)
             setPrefferedResolution();
         else
             resolutionDropdown.value = currentResolutionIndex;

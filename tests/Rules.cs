@@ -56,7 +56,7 @@ public class Rules
     [InlineData("draw4", 2, -1, 4, -1, "Hand1", 4)]
     [InlineData("green_reverse", 3, 1, 2, -1, null, 0)]
     [InlineData("green_reverse", 1, -1, 2, 1, null, 0)]
-    [InlineData("wild", 3, 1, 3, 1, null, 0)]
+    [InlineData("wild", 3, 1, 4, 1, null, 0)]
     public void EachCardPassesTheTurnItsWay(string face, int hand, int direction, int turn, int newDirection, string marked, int drawn)
     {
         Table.Deal();

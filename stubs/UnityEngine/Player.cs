@@ -35,17 +35,17 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A stand-in display with five modes, currently 1920 x 1080 at 59 Hz.
+    /// A stand-in display with five modes, currently 1920 x 1080 at 60 Hz.
     /// </summary>
     public static class Screen
     {
         public static Resolution[] resolutions => new[]
         {
-            new Resolution { width = 1280, height = 720, refreshRate = 59 },
             new Resolution { width = 1280, height = 720, refreshRate = 60 },
-            new Resolution { width = 1600, height = 900, refreshRate = 59 },
-            new Resolution { width = 1920, height = 1080, refreshRate = 59 },
+            new Resolution { width = 1280, height = 720, refreshRate = 75 },
+            new Resolution { width = 1600, height = 900, refreshRate = 60 },
             new Resolution { width = 1920, height = 1080, refreshRate = 60 },
+            new Resolution { width = 1920, height = 1080, refreshRate = 75 },
         };
 
         public static Resolution currentResolution { get; private set; } = resolutions[3];
