@@ -43,6 +43,7 @@ public class GameJobs
         Assert.Equal(dealt.sprite.name, dealt.name);
         Assert.Equal("TrackedByCard-" + dealt.name, dealt.assignedObjectInTrack.name);
         GenerateCard generator = GameManager.instance.GetComponent<GenerateCard>();
+        GameManager.instance.drawnDraw4s = GameManager.instance.drawnWilds = 0;
         string[] faces = Enumerable.Range(0, 3000).Select(i => generator.CreateCard().name).ToArray();
         Assert.All(faces, face => Assert.Matches("^((red|yellow|green|blue)_([0-9]|draw2|reverse|skip)|wild|draw4)$", face));
         Assert.Equal(54, faces.Distinct().Count());
@@ -175,6 +176,7 @@ public class GameJobs
     public void TableColourFollowsThePileAndFlashesWhiteOnReverse()
     {
         Table.Deal();
+        Table.Hold(1, "yellow_1");
         BackgroundColor colours = Table.Pile.GetComponent<BackgroundColor>();
         Table.Top("green_4");
         Engine.Run(0.3f);
