@@ -15,8 +15,6 @@ using UnityEngine.UI;
 
 public class Deck : MonoBehaviour
 {
-    private GameManager gameManager;
-
     [Header("References")]
     public GameObject cardPrefab;
     public GameObject trackedByCardPrefab;
@@ -37,11 +35,6 @@ public class Deck : MonoBehaviour
         {
             instance = this;
         }
-    }
-
-    private void Start()
-    {
-        gameManager = GameManager.instance;
     }
 
     private void Update()

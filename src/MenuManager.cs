@@ -334,7 +334,8 @@ public class MenuManager : MonoBehaviour
     public void setResolution(int resolutionIndex)
     {
         List<Resolution> uniqueResolutions = new List<Resolution>();
-        tempWidthStorage = tempHeightStorage = 0;
+        tempWidthStorage = 0;
+        tempHeightStorage = 0;
 
         for (int i = 0; i < resolutions.Length; i++)
         {
