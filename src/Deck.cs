@@ -73,7 +73,6 @@ public class Deck : MonoBehaviour
             Destroy(cardsParent.GetChild(hand-1).GetChild(1).gameObject); //Destroys the first actual card.
         }
 
-        GameObject track = cardsParent.GetChild(hand - 1).gameObject; //Gets the track of the specified hand
         Sprite newSprite = GameManager.instance.GetComponent<GenerateCard>().CreateCard(); //Creates a sprite using the GenerateCard script
         // The card appears at the deck tilted -137 degrees and is turned toward its hand's angle
         // by moveCardToHand.
