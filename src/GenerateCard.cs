@@ -35,8 +35,7 @@ public class GenerateCard : MonoBehaviour
         // reverse and skip get 4 values each, about 7%. Draw4 and wild get 1 value each, about 2%.
         int type = Random.Range(0, 54); //Type 53 is the last, because we start counting at 0. The UnityEngine.Random.Range() function's return value is exclusive, so it never returns the last item.
         // A colour is rolled even for draw4 and wild, whose sprite names do not use it.
-        int randomColor = Random.Range(0, 4);
-        string color = cardColors[randomColor];
+        string color = cardColors[Random.Range(0, cardColors.Length)];
         // 0-39 = basic cards
         // 40-43 = draw2
         // 44-47 = reverse
