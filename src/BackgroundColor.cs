@@ -48,7 +48,7 @@ public class BackgroundColor : MonoBehaviour
 
         // Only the text before the first underscore is compared, so a child named "red_7" gives
         // "red"; names with no underscore are compared whole.
-        var card = transform.GetChild(transform.childCount - 1).name.Split('_')[0];
+        var cardColor = transform.GetChild(transform.childCount - 1).name.Split('_')[0];
 
         if (flashWhite)
         {
@@ -89,19 +89,19 @@ public class BackgroundColor : MonoBehaviour
             {
                 // Any prefix other than the four colours, such as a wild card, fades to the black
                 // colour.
-                if (card == "red")
+                if (cardColor == "red")
                 {
                     Camera.main.backgroundColor = Color.Lerp(Camera.main.backgroundColor, red, Time.deltaTime * colorChangeSpeed);
                 }
-                else if (card == "blue")
+                else if (cardColor == "blue")
                 {
                     Camera.main.backgroundColor = Color.Lerp(Camera.main.backgroundColor, blue, Time.deltaTime * colorChangeSpeed);
                 }
-                else if (card == "green")
+                else if (cardColor == "green")
                 {
                     Camera.main.backgroundColor = Color.Lerp(Camera.main.backgroundColor, green, Time.deltaTime * colorChangeSpeed);
                 }
-                else if (card == "yellow")
+                else if (cardColor == "yellow")
                 {
                     Camera.main.backgroundColor = Color.Lerp(Camera.main.backgroundColor, yellow, Time.deltaTime * colorChangeSpeed);
 
