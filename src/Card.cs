@@ -15,7 +15,7 @@ public class Card : MonoBehaviour
     [NonSerialized] public bool followAssignedObject; //If enabled, the card will follow it's assigned object. It gets enabled when the card has been shifted to it's track
     [NonSerialized] public GameObject assignedObjectInTrack; //The object that corresponds to the card in the track.
     [NonSerialized] public string cardname = "Blank card";
-    public float speed = 1e+07f;
+    public float speed = 10000000f;
     private int siblingIndex;
 
     void Start()
