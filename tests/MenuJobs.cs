@@ -10,13 +10,6 @@ using Xunit;
 
 public class MenuJobs
 {
-    static MenuManager LoadMenu()
-    {
-        Table.Load("Main Menu");
-        Engine.Frame();
-        return Table.Find("Menu").GetComponent<MenuManager>();
-    }
-
     [Fact]
     public void BackgroundCyclesThroughTheColoursOneSecondEach()
     {
@@ -33,7 +26,7 @@ public class MenuJobs
     [Fact]
     public void NavigationSlidesTheCameraToEachPanel()
     {
-        MenuManager menu = LoadMenu();
+        MenuManager menu = Table.LoadMenu();
         menu.toOptionsMenu();
         Engine.Run(1.7f);
         Assert.Equal(1920f, Camera.main.transform.position.x, 2f);
@@ -55,7 +48,7 @@ public class MenuJobs
     [Fact]
     public void GameSettingsShowTheModeKeepItsRulesAndStartTheGame()
     {
-        MenuManager menu = LoadMenu();
+        MenuManager menu = Table.LoadMenu();
         menu.toGameSettingsMP("2V2");
         Engine.Run(1.7f);
         Assert.Equal(-3840f, Camera.main.transform.position.x, 2f);
@@ -81,7 +74,7 @@ public class MenuJobs
     {
         File.Delete(PlayerPrefs.path);
         Screen.SetResolution(1920, 1080, true);
-        MenuManager menu = LoadMenu();
+        MenuManager menu = Table.LoadMenu();
         TMP_Dropdown dropdown = Table.Find("Menu/Options/Screen Settings/ResolutionDropdown").GetComponent<TMP_Dropdown>();
         Assert.Equal(new[] { "1280 x 720", "1600 x 900", "1920 x 1080" }, dropdown.options);
         Assert.Equal(2, dropdown.value);
@@ -96,7 +89,7 @@ public class MenuJobs
 
         Screen.SetResolution(1920, 1080, true);
         QualitySettings.SetQualityLevel(2);
-        menu = LoadMenu();
+        menu = Table.LoadMenu();
         Assert.Equal(0, QualitySettings.GetQualityLevel());
         Assert.True(Table.Find("Menu/Options/Graphics/Low/lowBackground").gameObject.activeSelf);
         Assert.False(Table.Find("Menu/Options/Graphics/High/highBackground").gameObject.activeSelf);

@@ -101,9 +101,7 @@ public class Rules
     [InlineData("NoBluffing")]
     public void RuleTogglesFlipAndResetOnAChangeOfMode(string rule)
     {
-        Table.Load("Main Menu");
-        Engine.Frame();
-        MenuManager menu = Table.Find("Menu").GetComponent<MenuManager>();
+        MenuManager menu = Table.LoadMenu();
         TextMeshProUGUI value = Table.Find("Menu/GameSettings/Grid/" + rule).GetChild(1).GetComponent<TextMeshProUGUI>();
         MethodInfo toggle = typeof(MenuManager).GetMethod("gs" + rule);
         menu.toGameSettingsSP();

@@ -23,6 +23,16 @@ static class Table
     }
 
     /// <summary>
+    /// Loads the main menu and runs its first frame, in which MenuManager applies the preferences.
+    /// </summary>
+    public static MenuManager LoadMenu()
+    {
+        Load("Main Menu");
+        Engine.Frame();
+        return Find("Menu").GetComponent<MenuManager>();
+    }
+
+    /// <summary>
     /// Loads the table, deals, gives the turn to the given hand and lets the last cards arrive.
     /// </summary>
     public static void Deal(int turn = 2)
